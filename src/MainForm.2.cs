@@ -12,8 +12,6 @@ namespace TPO.UI
 {
     public partial class MainForm : TestBaseForm
     {
-        private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.LinkLabel lnk_passage;
         bool IsPassageMP3 = false;
 
         /// <summary>
@@ -112,7 +110,7 @@ namespace TPO.UI
             Timer_Speaking.Stop();
             // Puts the pause button back to its "pause" image so it matches IsPause after a reset.
             // The image is read from a path relative to the working directory.
-            btn_pause.BackgroundImage = System.Drawing.Image.FromFile("Tests" + '\\' + "Direction" + '\\' + "pause.jpg");
+            btn_pause.BackgroundImage = System.Drawing.Image.FromFile("Tests" + '/' + "Direction" + '/' + "pause.jpg");
             btn_pause.Visible = false;
             llbl_rightAnswer.Visible = false;
             btn_mainmenu.Visible = false;
@@ -505,7 +503,7 @@ namespace TPO.UI
                 MP3Player.Puase();
                 Timer_Listening.Stop();
                 Timer_Speaking.Stop();
-                btn_pause.BackgroundImage = System.Drawing.Image.FromFile("Tests" + '\\' + "Direction" + '\\' + "resume.jpg");
+                btn_pause.BackgroundImage = System.Drawing.Image.FromFile("Tests" + '/' + "Direction" + '/' + "resume.jpg");
             }
             else
             {
@@ -514,7 +512,7 @@ namespace TPO.UI
                 MP3Player.SetVolume(tb_sound.Value.ToString());
                 Timer_Listening.Start();
                 Timer_Speaking.Start();
-                btn_pause.BackgroundImage = System.Drawing.Image.FromFile("Tests" + '\\' + "Direction" + '\\' + "pause.jpg");
+                btn_pause.BackgroundImage = System.Drawing.Image.FromFile("Tests" + '/' + "Direction" + '/' + "pause.jpg");
             }
         }
     }

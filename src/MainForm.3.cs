@@ -92,7 +92,7 @@ namespace TPO.UI
                         scoreReport(2);
                         PreInsertPosition = -1;
 
-                        XMLFileReader rfile = new XMLFileReader("Tests\\" + TPONO + "\\Reading\\config.xml");
+                        XMLFileReader rfile = new XMLFileReader("Tests/" + TPONO + "/Reading/config.xml");
                         // The passage's split question number and time limit come from the Reading
                         // config.xml, keyed by the Passage NO attribute.
                         RSpiltQuestionNO = int.Parse(rfile.GetAttr("//Passage[@NO=" + PassageNO + "]/@spiltQuestionNO"));
@@ -103,10 +103,10 @@ namespace TPO.UI
                         QuestionNO = 0;
                         // Substring(181) drops the first 181 characters of each RTF text, so every
                         // passage and explanation file must be longer than that or this throws.
-                        RMaterial = new TPOPassage(RtfReader.getRTF("Tests\\" + TPONO + "\\Reading\\" + PassageNO + ".txt").Substring(181), RtfReader.getRTF("Explanations\\" + TPONO + "\\Reading\\P" + PassageNO + ".txt").Substring(181));
+                        RMaterial = new TPOPassage(RtfReader.getRTF("Tests/" + TPONO + "/Reading/" + PassageNO + ".txt").Substring(181), RtfReader.getRTF("Explanations/" + TPONO + "/Reading/P" + PassageNO + ".txt").Substring(181));
                         // The read-aloud button is shown only when the explanation MP3 exists and
                         // this TPO has explanations enabled.
-                        if (File.Exists("Explanations\\" + TPONO + "\\Reading\\" + ReadingPassageNo + ".mp3") && ConstantValues.TPOEXPLANATION[TPONO])
+                        if (File.Exists("Explanations/" + TPONO + "/Reading/" + ReadingPassageNo + ".mp3") && ConstantValues.TPOEXPLANATION[TPONO])
                         {
                             bn_readText.Visible = true;
                             bn_readText.Enabled = true;
@@ -115,7 +115,7 @@ namespace TPO.UI
                         {
                             bn_readText.Visible = false;
                         }
-                        TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests\\" + TPONO + "\\Reading\\questions" + PassageNO + ".txt").Substring(181), "", RtfReader.getRTF("Explanations\\" + TPONO + "\\Reading\\Q" + PassageNO + ".txt").Substring(181));
+                        TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests/" + TPONO + "/Reading/questions" + PassageNO + ".txt").Substring(181), "", RtfReader.getRTF("Explanations/" + TPONO + "/Reading/Q" + PassageNO + ".txt").Substring(181));
                         QuestionCount = TestQuestions.QuestionCount;
                         LoadReadingMaterialAndQA();
                     }
@@ -170,8 +170,8 @@ namespace TPO.UI
                     // timeline check.
                     if (PictureCount == 1)
                     {
-                        pb_ListenScene.Load(Application.StartupPath + "\\Tests\\images\\" + SPicturePaths[0]);
-                        pb_ListenScene1.Load(Application.StartupPath + "\\Tests\\images\\" + SPicturePaths[0]);
+                        pb_ListenScene.Load(Application.StartupPath + "/Tests/images/" + SPicturePaths[0]);
+                        pb_ListenScene1.Load(Application.StartupPath + "/Tests/images/" + SPicturePaths[0]);
                     }
                     else
                     {
@@ -181,8 +181,8 @@ namespace TPO.UI
                             DateTime endTime = DateTime.ParseExact(SPictureTimeLines[i], "mm:ss", null);
                             if (startTime <= currentTime && currentTime <= endTime)
                             {
-                                this.pb_ListenScene.Load(Application.StartupPath + "\\Tests\\images\\" + SPicturePaths[i - 1]);
-                                this.pb_ListenScene1.Load(Application.StartupPath + "\\Tests\\images\\" + SPicturePaths[i - 1]);
+                                this.pb_ListenScene.Load(Application.StartupPath + "/Tests/images/" + SPicturePaths[i - 1]);
+                                this.pb_ListenScene1.Load(Application.StartupPath + "/Tests/images/" + SPicturePaths[i - 1]);
                             }
                         }
 
@@ -191,8 +191,8 @@ namespace TPO.UI
                         DateTime LastStartTime = DateTime.ParseExact(SPictureTimeLines[PictureCount - 1], "mm:ss", null);
                         if (currentTime > LastStartTime)
                         {
-                            pb_ListenScene.Load(Application.StartupPath + "\\Tests\\images\\" + SPicturePaths[PictureCount - 1]);
-                            pb_ListenScene1.Load(Application.StartupPath + "\\Tests\\images\\" + SPicturePaths[PictureCount - 1]);
+                            pb_ListenScene.Load(Application.StartupPath + "/Tests/images/" + SPicturePaths[PictureCount - 1]);
+                            pb_ListenScene1.Load(Application.StartupPath + "/Tests/images/" + SPicturePaths[PictureCount - 1]);
                         }
                     }
                 }
@@ -243,7 +243,7 @@ namespace TPO.UI
                         QuestionType questionType = quesiton.QuestionType;
                         switch (questionType)
                         {
-                            case QuestionType.TABLE:
+                            case QuestionType.TABEL:
                                 if (ckb_ShowAnswer.Checked)
                                 {
                                     this.lbl_tableAnswer.Visible = true;
@@ -341,7 +341,7 @@ namespace TPO.UI
                 //创建用户设定的保存文件的安放目录，供用户保存解题过程输入的保存文件
                 for (int i = 1; i < 28; ++i)
                 {
-                    string UserAnswerSaved_Dir = "users\\" + USERNAME + "\\" + i;
+                    string UserAnswerSaved_Dir = "users/" + USERNAME + "/" + i;
                     if (!Directory.Exists(UserAnswerSaved_Dir)) 
                     {
                         Directory.CreateDirectory(UserAnswerSaved_Dir);
@@ -454,13 +454,13 @@ namespace TPO.UI
                             tabf_test.SelectedIndex = READING;
                             tabf_Reading.SelectedIndex = RDIRECTION;
 
-                            rfile = new XMLFileReader("Tests\\" + TPONO + "\\Reading\\config.xml");
+                            rfile = new XMLFileReader("Tests/" + TPONO + "/Reading/config.xml");
                             RSpiltQuestionNO = int.Parse(rfile.GetAttr("//Passage[@NO=" + PassageNO + "]/@spiltQuestionNO"));
                             PassageCount = int.Parse(rfile.GetAttr("//@passageCount"));
                             lbl_timeremain.Text = rfile.GetAttr("//Passage[@NO=" + PassageNO + "]/@time");
 
-                            RMaterial = new TPOPassage(RtfReader.getRTF("Tests\\"+TPONO + "\\Reading\\" + PassageNO + ".txt").Substring(181), RtfReader.getRTF("Explanations\\" + TPONO + "\\Reading\\P" + PassageNO + ".txt").Substring(181));
-                            if (File.Exists("Explanations\\" + TPONO + "\\Reading\\" + ReadingPassageNo + ".mp3") && ConstantValues.TPOEXPLANATION[TPONO])
+                            RMaterial = new TPOPassage(RtfReader.getRTF("Tests/"+TPONO + "/Reading/" + PassageNO + ".txt").Substring(181), RtfReader.getRTF("Explanations/" + TPONO + "/Reading/P" + PassageNO + ".txt").Substring(181));
+                            if (File.Exists("Explanations/" + TPONO + "/Reading/" + ReadingPassageNo + ".mp3") && ConstantValues.TPOEXPLANATION[TPONO])
                             {
                                 bn_readText.Visible = true;
                                 bn_readText.Enabled = true;
@@ -470,7 +470,7 @@ namespace TPO.UI
                                 bn_readText.Visible = false;
                             }
 
-                            TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests\\"+TPONO + "\\Reading\\questions" + PassageNO + ".txt").Substring(181), "", RtfReader.getRTF("Explanations\\" + TPONO + "\\Reading\\Q" + PassageNO + ".txt").Substring(181));
+                            TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests/"+TPONO + "/Reading/questions" + PassageNO + ".txt").Substring(181), "", RtfReader.getRTF("Explanations/" + TPONO + "/Reading/Q" + PassageNO + ".txt").Substring(181));
                             QuestionCount = TestQuestions.QuestionCount;
                             LoadReadingMaterialAndQA();
 
@@ -495,7 +495,7 @@ namespace TPO.UI
 
                             lbl_testingSection.Text = "Listening Section";
 
-                            rfile = new XMLFileReader("Tests\\" + TPONO + "\\Listening\\questions.xml");
+                            rfile = new XMLFileReader("Tests/" + TPONO + "/Listening/questions.xml");
                             PartCount = int.Parse(rfile.GetAttr("//parts/@partCount"));
 
                             // currPictureName is read here but not used anywhere in this method.
@@ -513,7 +513,7 @@ namespace TPO.UI
                             // later passages keep the same TestQuestions.
                             if (PassageNO <= 1)
                             {
-                                TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests\\"+TPONO + "\\Listening\\questions.rtf"), "Tests\\" + TPONO + "\\Listening\\questions.xml", "");
+                                TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests/"+TPONO + "/Listening/questions.rtf"), "Tests/" + TPONO + "/Listening/questions.xml", "");
                             }
 
                             // The part's direction audio plays first; the passages are loaded
@@ -522,7 +522,7 @@ namespace TPO.UI
                             try
                             {
                                 MP3Player = new MP3MCI();
-                                string file = "Tests\\" + TPONO + "\\Listening\\" + playMusicFile;
+                                string file = "Tests/" + TPONO + "/Listening/" + playMusicFile;
                                 MP3Player.FileName = file;
                                 PlayFileName.Text = file;
 
@@ -625,12 +625,12 @@ namespace TPO.UI
 
             if (PassageNO <= 1)
             {
-                TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests\\" + TPONO + "\\Listening\\questions.rtf"), "Tests\\" + TPONO + "\\Listening\\questions.xml", "");
+                TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests/" + TPONO + "/Listening/questions.rtf"), "Tests/" + TPONO + "/Listening/questions.xml", "");
             }
 
             // The question counter always shows "of 34", whatever QuestionCount holds.
             lbl_questionNO.Text = "Question " + (QuestionNO) + " of 34";
-            XMLFileReader rfile = new XMLFileReader("Tests\\"+TPONO + "\\Listening\\questions.xml");
+            XMLFileReader rfile = new XMLFileReader("Tests/"+TPONO + "/Listening/questions.xml");
             
             string playMusicFile = rfile.GetAttr("//part[@NO=" + PartNO + "]/passage[@NO=" + PassageNO + "]/@Content");
 
@@ -649,14 +649,14 @@ namespace TPO.UI
                 this.SPictureTimeLines[i - 1] = rfile.GetAttr("//passage[@NO=" + PassageNO + "]/pictures/picture[@NO=" + i + "]/@Start");
             }
 
-            loadLRC("Tests\\" + TPONO + "\\Listening\\" + rfile.GetAttr("//part[@NO=" + PartNO + "]/passage[@NO=" + PassageNO + "]/@passageName"));
+            loadLRC("Tests/" + TPONO + "/Listening/" + rfile.GetAttr("//part[@NO=" + PartNO + "]/passage[@NO=" + PassageNO + "]/@passageName"));
 
             try
             {
                 // A new player is made for each passage; Duration sets the range of every position
                 // control before play starts.
                 MP3Player = new MP3MCI();
-                string file = "Tests\\" +TPONO + "\\Listening\\" + playMusicFile;
+                string file = "Tests/" +TPONO + "/Listening/" + playMusicFile;
                 MP3Player.FileName = file;
                 PlayFileName.Text = file;
 

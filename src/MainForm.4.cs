@@ -150,7 +150,7 @@ namespace TPO.UI
 				// were.
 				MP3Player=new TPO.Media.MP3MCI();
 				string FileName="";
-				FileName="Tests\\"+TPONO+"\\Listening\\"+CurrentQuestion.MP3Path;
+				FileName="Tests/"+TPONO+"/Listening/"+CurrentQuestion.MP3Path;
 				MP3Player.FileName=FileName;
 				PlayFileName.Text=FileName;
 
@@ -382,9 +382,11 @@ namespace TPO.UI
 							rtb_question.SelectionLength=outPos-inPos-intag.Length-1;
 							InsertSetenceRtf=rtb_question.SelectedRtf;
 						}
-						for(int i=0; i<CurrentQuestion.UserAnswers.Count; i++)
+						// Each check saves the answers anew from the boxes, so the loop reads a copy.
+						ArrayList savedAnswers=new ArrayList(CurrentQuestion.UserAnswers);
+						for(int i=0; i<savedAnswers.Count; i++)
 						{
-							CkbReading[(int)CurrentQuestion.UserAnswers[i]-1].Checked=true;
+							CkbReading[(int)savedAnswers[i]-1].Checked=true;
 							if(CurrentQuestion.QuestionType==TPO.Utility.QuestionType.INSERT)
 							{
 								// PreInsertPosition is the single character in the passage that
@@ -413,7 +415,7 @@ namespace TPO.UI
 			{
 				// FileMode.Create overwrites any earlier file. The users\USERNAME\TPONO folder has
 				// to exist already, or the open fails and only the stack trace is shown.
-				file=new FileStream(Application.StartupPath+"\\users\\"+USERNAME+"\\"+TPONO+"\\"+fileName, FileMode.Create, FileAccess.Write);
+				file=new FileStream(Application.StartupPath+"/users/"+USERNAME+"/"+TPONO+"/"+fileName, FileMode.Create, FileAccess.Write);
 				sw=new StreamWriter(file);
 				sw.Write("{0}",answer);
 			}
@@ -436,7 +438,7 @@ namespace TPO.UI
 			StreamWriter sw=null;
 			try
 			{
-				file=new FileStream(Application.StartupPath+"\\users\\"+USERNAME+"\\"+TPONO+"\\"+fileName, FileMode.Create, FileAccess.Write);
+				file=new FileStream(Application.StartupPath+"/users/"+USERNAME+"/"+TPONO+"/"+fileName, FileMode.Create, FileAccess.Write);
 				sw=new StreamWriter(file);
 				// Every column is padded to 15 characters, so longer values push the rest of that
 				// row out of line.

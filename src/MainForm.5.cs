@@ -88,7 +88,7 @@ namespace TPO.UI
                         // one passage file. The config lookup below uses the new PassageNO.
                         PassageNO++;PartNO++;
                         //加载下一Part
-                        configreader = new TPO.TPOFile.XMLFileReader("Tests\\" + TPONO + "\\Reading\\config.xml");
+                        configreader = new TPO.TPOFile.XMLFileReader("Tests/" + TPONO + "/Reading/config.xml");
                         RSpiltQuestionNO = int.Parse(configreader.GetAttr("//Passage[@NO=" + PassageNO + "]/@spiltQuestionNO"));
                         lbl_timeremain.Text= configreader.GetAttr("//Passage[@NO=" + PassageNO + "]/@time");
                         tabf_test.SelectedIndex = READING;
@@ -98,10 +98,10 @@ namespace TPO.UI
                         // Both RTF loads drop their first 181 characters before parsing, so every
                         // passage, question and explanation file must start with a header at least
                         // that long; a shorter file throws here.
-                        RMaterial = new TPOPassage(RtfReader.getRTF("Tests\\" + TPONO + "\\Reading\\" + PassageNO + ".txt").Substring(181)
-                                                                , RtfReader.getRTF("Explanations\\" + TPONO + "\\Reading\\P" + PassageNO + ".txt").Substring(181));
+                        RMaterial = new TPOPassage(RtfReader.getRTF("Tests/" + TPONO + "/Reading/" + PassageNO + ".txt").Substring(181)
+                                                                , RtfReader.getRTF("Explanations/" + TPONO + "/Reading/P" + PassageNO + ".txt").Substring(181));
                         //读上一句功能
-                        if (System.IO.File.Exists("Explanations\\" + TPONO + "\\Reading\\" + ReadingPassageNo + ".mp3") && ConstantValues.TPOEXPLANATION[TPONO])
+                        if (System.IO.File.Exists("Explanations/" + TPONO + "/Reading/" + ReadingPassageNo + ".mp3") && ConstantValues.TPOEXPLANATION[TPONO])
                         {
                             bn_readText.Visible = true;
                             bn_readText.Enabled = true;
@@ -109,9 +109,9 @@ namespace TPO.UI
                         else
                             bn_readText.Visible = false;
  
-                        TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests\\" + TPONO + "\\Reading\\questions" + PassageNO + ".txt").Substring(181),
+                        TestQuestions = new TPOQuestions(RtfReader.getRTF("Tests/" + TPONO + "/Reading/questions" + PassageNO + ".txt").Substring(181),
 
-                                                         "",RtfReader.getRTF("Explanations\\" + TPONO + "\\Reading\\Q" + PassageNO + ".txt").Substring(181));
+                                                         "",RtfReader.getRTF("Explanations/" + TPONO + "/Reading/Q" + PassageNO + ".txt").Substring(181));
                         QuestionCount = TestQuestions.QuestionCount;
                         LoadReadingMaterialAndQA();
                         // Saved answers are offered only in practice mode. In test mode every part
@@ -408,11 +408,11 @@ namespace TPO.UI
             {
                 tabf_test.SelectedIndex = READING;
                 tabf_Reading.SelectedIndex = RSUMMARYQUESTION;
-                btn_ShowText.BackgroundImage = System.Drawing.Image.FromFile("Tests\\Direction\\viewquestion.jpg");
+                btn_ShowText.BackgroundImage = System.Drawing.Image.FromFile("Tests/Direction/viewquestion.jpg");
             }
             else
             {
-                btn_ShowText.BackgroundImage = System.Drawing.Image.FromFile("Tests\\Direction\\viewtext.jpg");
+                btn_ShowText.BackgroundImage = System.Drawing.Image.FromFile("Tests/Direction/viewtext.jpg");
                 Question q = (Question)TestQuestions.Questions[QuestionNO - 1];
                 if (q.QuestionType == QuestionType.TABEL)
                 {

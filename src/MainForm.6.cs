@@ -82,8 +82,8 @@ namespace TPO.UI
 				}
 				case TestingSection.LISTENING:
 				{
-					btn_preQuestion.BackgroundImage = Image.FromFile("Tests\\Direction\\OK.jpg");
-					btn_nextQuestion.BackgroundImage = Image.FromFile("Tests\\Direction\\next1.jpg");
+					btn_preQuestion.BackgroundImage = Image.FromFile("Tests/Direction/OK.jpg");
+					btn_nextQuestion.BackgroundImage = Image.FromFile("Tests/Direction/next1.jpg");
 					btn_LastPage.Visible = false;
 					btn_QUITapp.Visible = false;
 					btn_NexPage.Visible = false;
@@ -265,8 +265,8 @@ namespace TPO.UI
 						btn_nextQuestion.Visible = true;
 						btn_nextQuestion.Enabled = true;
 						btn_nextQuestion.BackgroundImage = Image.FromFile("Tests/Direction/next1.jpg"); 
-						btn_preQuestion.BackgroundImage = Image.FromFile("Tests\\Direction\\back.jpg");
-						btn_nextQuestion.BackgroundImage = Image.FromFile("Tests\\Direction\\next1.jpg"); 
+						btn_preQuestion.BackgroundImage = Image.FromFile("Tests/Direction/back.jpg");
+						btn_nextQuestion.BackgroundImage = Image.FromFile("Tests/Direction/next1.jpg"); 
 					}
 					break;
 				}
@@ -304,7 +304,7 @@ namespace TPO.UI
 			// Both files are cut on their closing marker: each piece's plain-text length plus the
 			// marker length gives the next start offset, so SelectedRtf returns that piece with
 			// its formatting and without the marker.
-			string rtfcontent = TPOFile.RtfReader.getRTF("Tests\\" + this.TPONO.ToString() + "\\Speaking\\questions.rtf");
+			string rtfcontent = TPOFile.RtfReader.getRTF("Tests/" + this.TPONO.ToString() + "/Speaking/questions.rtf");
 			RichTextBox richTextBox = new RichTextBox();
 			richTextBox.Rtf = rtfcontent;
 
@@ -331,7 +331,7 @@ namespace TPO.UI
 				startpos = startpos + length ;
 			}
 
-			rtfcontent = TPOFile.RtfReader.getRTF("Tests\\" + this.TPONO.ToString() + "\\Speaking\\reading.rtf");
+			rtfcontent = TPOFile.RtfReader.getRTF("Tests/" + this.TPONO.ToString() + "/Speaking/reading.rtf");
 			richTextBox.Rtf = rtfcontent;
 
 			qid = richTextBox.Text;
@@ -353,7 +353,7 @@ namespace TPO.UI
 
 		private void LoadWritingQuestion()
 		{
-			string rtfcontent = TPOFile.RtfReader.getRTF("Tests\\" + this.TPONO.ToString() + "\\Writing\\questions.rtf");
+			string rtfcontent = TPOFile.RtfReader.getRTF("Tests/" + this.TPONO.ToString() + "/Writing/questions.rtf");
 			RichTextBox richTextBox = new RichTextBox();
 			richTextBox.Rtf = rtfcontent;
 

@@ -29,7 +29,7 @@ namespace TPO.UI
             {
                 #region 口语
                 //创建xml文档对象
-                XMLFileReader xml = new XMLFileReader(@"Tests\" + TPONO + @"\Speaking\questions.xml");
+                XMLFileReader xml = new XMLFileReader(@"Tests/" + TPONO + @"/Speaking/questions.xml");
                 string SpeakingIntro = xml.GetAttr("//question[@NO=" + QuestionNO + "]/@SpeakingIntro");
                 string SpeakingMP3 = xml.GetAttr("//question[@NO=" + QuestionNO + "]/@SpeakingMP3");
                 string ReadingMP3 = xml.GetAttr("//question[@NO=" + QuestionNO + "]/@ReadingMP3");
@@ -50,7 +50,7 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = SPEAKING;
                                     tabf_speaking.SelectedIndex = SDIRECTION;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\Direction\\Speaking_Introduction.mp3";
+                                    mp3File = "Tests/Direction/Speaking_Introduction.mp3";
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
                                     // The volume is taken from the sound track bar each time a new
@@ -87,14 +87,14 @@ namespace TPO.UI
                                 {
                                     try
                                     {
-                                        pb_speakingScene.Load(System.Windows.Forms.Application.StartupPath + @"\Tests\images\WaitPerson.jpg");
+                                        pb_speakingScene.Load(System.Windows.Forms.Application.StartupPath + @"/Tests/images/WaitPerson.jpg");
                                         lbl_questionNO.Text = "Question " + QuestionNO + " of 6";
                                         tabf_test.SelectedIndex = SPEAKING;
                                         tabf_speaking.SelectedIndex = SQUESTION;
                                         pb_speakingScene.Visible = true;
                                         srtb_introduction.Visible = false;                               
                                         MP3Player = new MP3MCI();
-                                        mp3File = "Tests\\" + TPONO + @"\Speaking\" + SpeakingIntro;
+                                        mp3File = "Tests/" + TPONO + @"/Speaking/" + SpeakingIntro;
                                         MP3Player.FileName = mp3File;
                                         MP3Player.play();
                                         MP3Player.SetVolume(tb_sound.Value.ToString());
@@ -132,7 +132,7 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = SPEAKING;
                                     tabf_speaking.SelectedIndex = SQUESTION;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\" + TPONO + @"\Speaking\" + ReadingMP3;
+                                    mp3File = "Tests/" + TPONO + @"/Speaking/" + ReadingMP3;
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
                                     MP3Player.SetVolume(tb_sound.Value.ToString());
@@ -212,7 +212,7 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = SPEAKING;
                                     tabf_speaking.SelectedIndex = SQUESTION;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\" + TPONO + @"\Speaking\" + SpeakingMP3;
+                                    mp3File = "Tests/" + TPONO + @"/Speaking/" + SpeakingMP3;
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
                                     MP3Player.SetVolume(tb_sound.Value.ToString());
@@ -236,7 +236,7 @@ namespace TPO.UI
                                         srtb_introduction.Visible = false;
                                         // Questions 3 to 6 show a per-question picture named
                                         // speak<QuestionNO>.jpg instead of the question text.
-                                        pb_speakingScene.Load(Application.StartupPath+"\\Tests\\images\\speak"+QuestionNO+".jpg");
+                                        pb_speakingScene.Load(Application.StartupPath+"/Tests/images/speak"+QuestionNO+".jpg");
                                         srtb_timeindicator.Visible = false;
                                         srtb_timer.Visible = false;
                                         pb_speakingScene.Visible = true;
@@ -281,7 +281,7 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = SPEAKING;
                                     tabf_speaking.SelectedIndex = SQUESTION;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\" + TPONO + @"\Speaking\" + SpeakingQuestion;
+                                    mp3File = "Tests/" + TPONO + @"/Speaking/" + SpeakingQuestion;
                                     spb.Visible = false;
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
@@ -321,7 +321,7 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = SPEAKING;
                                     tabf_speaking.SelectedIndex = SQUESTION;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\" + TPONO + @"\Speaking\" + BeepPrepare;
+                                    mp3File = "Tests/" + TPONO + @"/Speaking/" + BeepPrepare;
                                     spb.Visible = false;
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
@@ -383,7 +383,7 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = SPEAKING;
                                     tabf_speaking.SelectedIndex = SQUESTION;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\" + TPONO + @"\Speaking\" + BeepSpeak;
+                                    mp3File = "Tests/" + TPONO + @"/Speaking/" + BeepSpeak;
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
                                     MP3Player.SetVolume(tb_sound.Value.ToString());
@@ -413,7 +413,7 @@ namespace TPO.UI
                                 // SpeakingAnswer<QuestionNO>.wav under the user's folder for this
                                 // test.
                                 MP3Recorder = new MP3Record();
-                                MP3Recorder.SetFilePath("users\\" + USERNAME + "\\" + TPONO + "\\SpeakingAnswer" + QuestionNO + ".wav");
+                                MP3Recorder.SetFilePath("users/" + USERNAME + "/" + TPONO + "/SpeakingAnswer" + QuestionNO + ".wav");
                                 MP3Recorder.Start();
                                 srtb_introduction.Visible = true;
                                 pb_speakingScene.Visible = false;  
@@ -483,7 +483,7 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = WRITING;
                                     tabf_writing.SelectedIndex = WDIRECTION;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\Direction\\writeA1.mp3";
+                                    mp3File = "Tests/Direction/writeA1.mp3";
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
                                     MP3Player.SetVolume(tb_sound.Value.ToString());
@@ -509,11 +509,11 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = WRITING;
                                     tabf_writing.SelectedIndex = WSPEECH;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\Direction\\writeA2.mp3";
+                                    mp3File = "Tests/Direction/writeA2.mp3";
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
                                     MP3Player.SetVolume(tb_sound.Value.ToString());
-                                    pb_writingScene.Load(System.Windows.Forms.Application.StartupPath + @"\Tests\images\WaitPerson.jpg");
+                                    pb_writingScene.Load(System.Windows.Forms.Application.StartupPath + @"/Tests/images/WaitPerson.jpg");
                                     // Both the lecture progress bar and the track bar are scaled
                                     // to this file's duration before their values are set from
                                     // CurrentPosition.
@@ -586,13 +586,13 @@ namespace TPO.UI
                                     MP3Player = new MP3MCI();
                                     lbl_timeremain.Text = "20:00";
                                     lbl_timeremain.ForeColor = System.Drawing.SystemColors.ControlText;
-                                    mp3File = "Tests\\" + TPONO + "\\Writing\\Speech.mp3";
+                                    mp3File = "Tests/" + TPONO + "/Writing/Speech.mp3";
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
                                     MP3Player.SetVolume(tb_sound.Value.ToString());                                  
                                     wpb_speak.Maximum = MP3Player.Duration;
                                     wtb_speak.Maximum = MP3Player.Duration;
-                                    pb_writingScene.Load(System.Windows.Forms.Application.StartupPath + @"\Tests\images\write"+TPONO+".jpg");
+                                    pb_writingScene.Load(System.Windows.Forms.Application.StartupPath + @"/Tests/images/write"+TPONO+".jpg");
                                     HasLoadMP3 = true;
                                 }
                                 catch
@@ -625,7 +625,7 @@ namespace TPO.UI
                                     tabf_test.SelectedIndex = WRITING;
                                     tabf_writing.SelectedIndex = WINDEPENDENT;
                                     MP3Player = new MP3MCI();
-                                    mp3File = "Tests\\Direction\\writeA3.mp3";
+                                    mp3File = "Tests/Direction/writeA3.mp3";
                                     MP3Player.FileName = mp3File;
                                     MP3Player.play();
                                     MP3Player.SetVolume(tb_sound.Value.ToString());                                   

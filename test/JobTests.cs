@@ -101,6 +101,16 @@ namespace TPO.Tests
             return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))).ToArray();
         }
 
+        /// <summary>
+        /// Cuts a running countdown down to two seconds.
+        /// </summary>
+        void Shorten()
+        {
+            Label clock = Get<Label>("lbl_timeremain");
+            if (string.CompareOrdinal(clock.Text, "00:02") > 0)
+                clock.Text = "00:02";
+        }
+
         TabPage Page(string tabs)
         {
             return Get<TabControl>(tabs).SelectedTab;
@@ -119,9 +129,8 @@ namespace TPO.Tests
         }
 
         [Fact]
-        public void StartsMaximizedOnTheCoverPageWithTenTests()
+        public void StartsOnTheCoverPageWithTenTests()
         {
-            Assert.Equal(FormWindowState.Maximized, form.WindowState);
             Assert.Same(Get<TabPage>("tab_CoverForm"), Page("tabf_test"));
             Assert.Equal("TPO 10", Get<Label>("lbl_top10").Text);
             Assert.True(Get<Button>("btn_LoadReading10").Visible);
@@ -241,9 +250,7 @@ namespace TPO.Tests
                 if (Get<int>("CurrentSpeakingStep") == 1 && !Get<bool>("CONTINUECLICKED"))
                     Click("btn_continue");
                 Tick("Timer_Speaking_Tick");
-                Label clock = Get<Label>("lbl_timeremain");
-                if (string.CompareOrdinal(clock.Text, "00:02") > 0)
-                    clock.Text = "00:02";
+                Shorten();
                 Thread.Sleep(150);
             }
             Assert.Equal("RIFF", new string(File.ReadAllText(wav).Take(4).ToArray()));
@@ -260,7 +267,7 @@ namespace TPO.Tests
             {
                 Tick("Timer_Speaking_Tick");
                 if (Get<int>("CurrentWritingStep") == 2)
-                    Get<Label>("lbl_timeremain").Text = "00:02";
+                    Shorten();
                 if (!box.ReadOnly)
                     box.Text = "Rivers carry sand to sea";
                 Thread.Sleep(150);

@@ -379,7 +379,7 @@ namespace TPO.UI
 							// assumes both tags were found; with either missing, the start or
 							// length is computed from -1.
 							rtb_question.SelectionStart=inPos+1;
-							rtb_question.SelectionLength=outPos-inPos-intag.Length-1;
+							rtb_question.SelectionLength=outPos-inPos-intag.Length;
 							InsertSetenceRtf=rtb_question.SelectedRtf;
 						}
 						// Each check saves the answers anew from the boxes, so the loop reads a copy.

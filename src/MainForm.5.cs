@@ -390,8 +390,8 @@ namespace TPO.UI
         {
             RichTextBox rb = (RichTextBox)sender;
             // The height is the pixel distance between the first and last characters, plus 20 for
-            // the last line and padding. With empty text the index is -1.
-            int h = rb.GetPositionFromCharIndex(rb.TextLength - 1).Y - rb.GetPositionFromCharIndex(0).Y;
+            // the last line and padding. Empty text is measured at index 0, since Mono throws on -1.
+            int h = rb.GetPositionFromCharIndex(Math.Max(rb.TextLength - 1, 0)).Y - rb.GetPositionFromCharIndex(0).Y;
             rb.Height = h + 20;
         }
 		#endregion

@@ -311,13 +311,16 @@ namespace TPO.UI
         }
 
         /// <summary>
-        /// Plays the recorded answer whose number ends the button's name.
+        /// Plays the recorded answer whose number ends the button's name, when there is one.
         /// </summary>
         private void btn_speakinganswer_Click(object sender, EventArgs e)
         {
             string name = ((Button)sender).Name;
+            string file = "users/" + USERNAME + "/" + TPONO + "/SpeakingAnswer" + name.Substring(name.Length - 1) + ".wav";
+            if (!File.Exists(file))
+                return;
             MP3Player = new MP3MCI();
-            MP3Player.FileName = "users/" + USERNAME + "/" + TPONO + "/SpeakingAnswer" + name.Substring(name.Length - 1) + ".wav";
+            MP3Player.FileName = file;
             MP3Player.play();
             MP3Player.SetVolume(tb_sound.Value.ToString());
         }

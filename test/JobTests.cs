@@ -224,8 +224,13 @@ namespace TPO.Tests
             Click("btn_LoadListening01");
             Assert.Same(Get<TabPage>("ltab_Direction1"), Page("tabf_Listening"));
             Click("btn_continue");
-            Assert.True(Get<FlowLayoutPanel>("flp_passage").Controls.OfType<LinkLabel>().Any());
             Assert.Contains("passage1", Get<Label>("PlayFileName").Text);
+            LinkLabel transcript = Get<FlowLayoutPanel>("flp_passage").Controls.OfType<LinkLabel>().First();
+            LinkLabel.Link last = transcript.Links.Cast<LinkLabel.Link>().Last();
+            Invoke("linkLabel_Click", transcript, new LinkLabelLinkClickedEventArgs(last));
+            Tick("Timer_Listening_Tick");
+            Assert.Equal(Convert.ToInt32(last.LinkData) / 1000, Get<TrackBar>("tb_currentpos").Value);
+            Assert.NotEqual(0, Get<TrackBar>("tb_currentpos").Value);
 
             Thread.Sleep(2200);
             Tick("Timer_Listening_Tick");

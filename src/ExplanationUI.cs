@@ -21,8 +21,8 @@ namespace TPO.UI
             Location = new Point(60, 120);
             ShowInTaskbar = false;
             rtb_text = TextWindow.Box(this);
-            FormClosing += TextWindow.HideOnClose;
-            // With a handle, Close() on a window never shown hides it instead of disposing it.
+            TextWindow.HideOnClose(this);
+            // Close() on a window without a handle would dispose it, and a later Show() would fail.
             CreateHandle();
         }
 
@@ -70,15 +70,26 @@ namespace TPO.UI
         }
 
         /// <summary>
-        /// A close by the user or by the code hides the window; the end of the program closes it.
+        /// Makes a close by the user or by the code hide the window; the end of the program still
+        /// closes it.
         /// </summary>
-        internal static void HideOnClose(object sender, FormClosingEventArgs e)
+        internal static void HideOnClose(Form form)
         {
-            if (e.CloseReason == CloseReason.UserClosing || e.CloseReason == CloseReason.None)
+            form.FormClosing += (sender, e) =>
             {
-                e.Cancel = true;
-                ((Form)sender).Hide();
-            }
+                if (e.CloseReason == CloseReason.UserClosing || e.CloseReason == CloseReason.None)
+                {
+                    e.Cancel = true;
+                    form.Hide();
+                }
+            };
+            // The window, made before the main window, would otherwise open behind it on a
+            // desktop without a window manager.
+            form.VisibleChanged += (sender, e) =>
+            {
+                if (form.Visible)
+                    form.BeginInvoke((Action)form.BringToFront);
+            };
         }
     }
 }

@@ -20,8 +20,8 @@ namespace TPO.UI
             Location = new Point(560, 120);
             ShowInTaskbar = false;
             rtb_text = TextWindow.Box(this);
-            FormClosing += TextWindow.HideOnClose;
-            // With a handle, Close() on a window never shown hides it instead of disposing it.
+            TextWindow.HideOnClose(this);
+            // Close() on a window without a handle would dispose it, and a later Show() would fail.
             CreateHandle();
         }
 

@@ -245,6 +245,26 @@ namespace TPO.Tests
         }
 
         [Fact]
+        public void PauseVolumeAndClockButtonsWorkDuringASection()
+        {
+            Click("btn_LoadListening01");
+            Click("btn_continue");
+            Click("btn_pause");
+            Assert.True(form.IsPause);
+            Assert.False(Get<System.Windows.Forms.Timer>("Timer_Listening").Enabled);
+            Click("btn_pause");
+            Assert.False(form.IsPause);
+            Assert.True(Get<System.Windows.Forms.Timer>("Timer_Listening").Enabled);
+
+            typeof(Control).GetMethod("OnMouseClick", Any).Invoke(Get<Control>("Sound_icon"), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            Assert.True(Get<TrackBar>("tb_sound").Visible);
+            Click("button1");
+            Assert.False(Get<Label>("lbl_timeremain").Visible);
+            Click("button1");
+            Assert.True(Get<Label>("lbl_timeremain").Visible);
+        }
+
+        [Fact]
         public void SpeakingRecordsTheFirstAnswer()
         {
             Click("btn_LoadSpeaking01");

@@ -166,6 +166,11 @@ namespace TPO.Tests
             Assert.Contains("refused", string.Join(" ", All(register).OfType<Label>().Select(l => l.Text)));
             Assert.False(ConstantValues.TPOACTIVED[1]);
             register.Dispose();
+
+            TestBaseForm.ISACTIVED = false;
+            ConstantValues.TPOACTIVED[1] = true;
+            Click("btn_LoadReading01");
+            Assert.False(form.Visible);
         }
 
         [Fact]

@@ -403,7 +403,14 @@ namespace TPO.UI
                 {
                    if (MessageBox.Show("The TPO" + TPONO + " is not actived yet, Do you want to buy the product?", "Warning", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) == DialogResult.OK)
                    {
-                       System.Diagnostics.Process.Start("http://store.example/item.htm?id=100000");
+                       try
+                       {
+                           System.Diagnostics.Process.Start("http://store.example/item.htm?id=100000");
+                       }
+                       catch (System.ComponentModel.Win32Exception)
+                       {
+                           // A desktop that cannot open a web address still lets the code be entered.
+                       }
                        RegisterForm regForm = new RegisterForm();
                        regForm.Show();
                    }

@@ -155,12 +155,11 @@ namespace TPO.Tests
         public void AnInactiveTestIsRefusedAndRegistrationRefusesACode()
         {
             ConstantValues.TPOACTIVED[1] = false;
-            Answering("Cancel", () => Click("btn_LoadReading01"));
+            Answering("OK", () => Click("btn_LoadReading01"));
             Assert.Same(Get<TabPage>("tab_CoverForm"), Page("tabf_test"));
             Assert.Equal(0, Get<int>("TPONO"));
 
-            var register = new RegisterForm();
-            register.Show();
+            RegisterForm register = Application.OpenForms.OfType<RegisterForm>().Single();
             All(register).OfType<TextBox>().First().Text = "1234-5678";
             All(register).OfType<Button>().First().PerformClick();
             Assert.Contains("refused", string.Join(" ", All(register).OfType<Label>().Select(l => l.Text)));

@@ -189,6 +189,22 @@ namespace TPO.Tests
         }
 
         [Fact]
+        public void ClickingASquarePutsTheWholeInsertSentenceThere()
+        {
+            AnswerFirstReadingQuestion();
+            Click("btn_nextQuestion");
+            Click("btn_nextQuestion");
+            RichTextBox passage = Get<RichTextBox>("rtb_Passage");
+            int second = passage.Text.IndexOf('█', passage.Text.IndexOf('█') + 1);
+            System.Drawing.Point at = passage.GetPositionFromCharIndex(second);
+            Invoke("rtb_Passage_MouseClick", passage, new MouseEventArgs(MouseButtons.Left, 1, at.X + 2, at.Y + 2, 0));
+
+            Assert.True(Get<CheckBox>("ckb_B").Checked);
+            Assert.Contains("look like a bird's foot.", passage.Text);
+            Assert.Equal(3, passage.Text.Count(c => c == '█'));
+        }
+
+        [Fact]
         public void SavedReadingAnswersLoadBackIncludingMultipleChoices()
         {
             AnswerFirstReadingQuestion();

@@ -205,6 +205,24 @@ namespace TPO.Tests
         }
 
         [Fact]
+        public void ASummaryChoiceGoesIntoThePickedSlotAndComesBack()
+        {
+            AnswerFirstReadingQuestion();
+            for (int i = 0; i < 3; i++)
+                Click("btn_nextQuestion");
+            Assert.Same(Get<TabPage>("rtab_SumQuestion"), Page("tabf_Reading"));
+            Click("rtb_SumSelected1");
+            Get<CheckBox>("ckb_sumAnswer2").Checked = true;
+            Assert.Equal(Get<RichTextBox>("rtb_sumAnswer2").Text.Trim(), Get<RichTextBox>("rtb_SumSelected1").Text.Trim());
+
+            Answering("OK", () => Click("btn_nextQuestion"));
+            Assert.Equal("B--", File.ReadAllLines(Path.Combine(user, "Reading1.txt"))[4].Substring(30, 15).Trim());
+            Click("btn_preQuestion");
+            Assert.Equal(Get<RichTextBox>("rtb_sumAnswer2").Text.Trim(), Get<RichTextBox>("rtb_SumSelected1").Text.Trim());
+            Assert.False(Get<CheckBox>("ckb_sumAnswer2").Visible);
+        }
+
+        [Fact]
         public void SavedReadingAnswersLoadBackIncludingMultipleChoices()
         {
             AnswerFirstReadingQuestion();

@@ -56,13 +56,29 @@ namespace TPO.UI
                 score += TotalScore;
                 points += TotalPoints;
             }
-            IBTScore = points == 0 ? 0 : score * 30 / points;
+            IBTScore = Scaled(score, points);
             return "Right: " + right + "   Wrong: " + wrong + "   Not answered: " + notAnswered + "   " + ScoreLine(score, points);
+        }
+
+        /// <summary>
+        /// The score on the scale of 0 to 30.
+        /// </summary>
+        private static int Scaled(int score, int points)
+        {
+            return points == 0 ? 0 : score * 30 / points;
         }
 
         private string ScoreLine(int score, int points)
         {
-            return "Score: " + score + " of " + points + "   Scaled: " + (points == 0 ? 0 : score * 30 / points) + " of 30";
+            return "Score: " + score + " of " + points + "   Scaled: " + Scaled(score, points) + " of 30";
+        }
+
+        /// <summary>
+        /// The folder where WriteAnswersToFile and WriteWritingAnswers save test TPONO.
+        /// </summary>
+        private string UserFolder()
+        {
+            return Application.StartupPath + "/users/" + USERNAME + "/" + TPONO + "/";
         }
 
         /// <summary>
@@ -71,7 +87,7 @@ namespace TPO.UI
         /// </summary>
         private void ReportingScores()
         {
-            string dir = Application.StartupPath + "/users/" + USERNAME + "/" + TPONO + "/";
+            string dir = UserFolder();
             dgv_readinganswers.DataSource = ReadAnswerFiles(dir, "Reading", lbl_readingscorereport);
             dgv_listeninganswers.DataSource = ReadAnswerFiles(dir, "Listening", lbl_listeningScorereport);
             rtb_writing_CheckedChanged(this, EventArgs.Empty);
@@ -162,7 +178,7 @@ namespace TPO.UI
         /// </summary>
         private void LoadUserAnswer()
         {
-            string file = Application.StartupPath + "/users/" + USERNAME + "/" + TPONO + "/"
+            string file = UserFolder()
                 + (TestSection == TestingSection.READING ? "Reading" + PartNO : "Listening") + ".txt";
             if (!File.Exists(file))
                 return;
@@ -327,7 +343,7 @@ namespace TPO.UI
 
         private void rtb_writing_CheckedChanged(object sender, EventArgs e)
         {
-            string file = Application.StartupPath + "/users/" + USERNAME + "/" + TPONO + "/" + (rtb_writing2.Checked ? "write2.txt" : "write1.txt");
+            string file = UserFolder() + (rtb_writing2.Checked ? "write2.txt" : "write1.txt");
             rtb_writinganswers.Text = File.Exists(file) ? File.ReadAllText(file) : "";
         }
         #endregion

@@ -202,7 +202,7 @@ namespace TPO.UI
                 }
 
                 // In test mode the back button turns off in the last second of the audio.
-                if (rb_TestMode.Checked && (MP3Player.CurrentPosition + 1) >= MP3Player.Duration)
+                if (rb_TestMode.Checked && (MP3Player.CurrentPosition + 1) == MP3Player.Duration)
                 {
                     btn_preQuestion.Enabled = false;
                     btn_preQuestion.BackgroundImage = Image.FromFile("Tests/Direction/ok.jpg"); ;
@@ -254,9 +254,8 @@ namespace TPO.UI
                                     this.lbl_tableAnswer.Visible = false;
                                 }
                                 break;
-                            case QuestionType.SUMMARY:
-                                // Inside the SUMMARY case this checks for SORT, so with
-                                // questionType already SUMMARY the block below does not run.
+                            case QuestionType.SORT:
+                                // A sort question shows its items and the slots to put them in.
                                 if (quesiton.QuestionType == QuestionType.SORT)
                                 {
                                     rtb_sumQuestion.Rtf = quesiton.QuestionTitle;

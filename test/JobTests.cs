@@ -273,13 +273,51 @@ namespace TPO.Tests
             Thread.Sleep(2200);
             Tick("Timer_Listening_Tick");
             Assert.Same(Get<TabPage>("ltab_Question"), Page("tabf_Listening"));
+            SeekToTheEndAndTick();
             Answering("OK", () => Click("btn_preQuestion"));
             Assert.Equal(1, Get<int>("QuestionNO"));
 
             Get<CheckBox>("lckb_B").Checked = true;
+            Click("btn_nextQuestion");
+            Tick("Timer_Listening_Tick");
+            Assert.True(Get<Button>("btn_preQuestion").Enabled);
             Click("btn_preQuestion");
             Assert.Equal(2, Get<int>("QuestionNO"));
             Assert.Equal("B", File.ReadAllLines(Path.Combine(user, "Listening.txt"))[1].Substring(30, 15).Trim());
+        }
+
+        /// <summary>
+        /// Drags the listening position bar to the end of the audio, then lets a second pass.
+        /// </summary>
+        void SeekToTheEndAndTick()
+        {
+            TrackBar position = Get<TrackBar>("tb_currentpos");
+            position.Value = position.Maximum;
+            Invoke("tb_currentpos_Scroll", position, EventArgs.Empty);
+            Tick("Timer_Listening_Tick");
+        }
+
+        [Fact]
+        public void AListeningSortQuestionShowsItsItemsAndSavesTheirOrder()
+        {
+            Click("btn_LoadListening01");
+            Click("btn_continue");
+            SeekToTheEndAndTick();
+            typeof(MainForm).GetField("QuestionNO", Any).SetValue(form, 32);
+            form.LoadListeningQA();
+            SeekToTheEndAndTick();
+            Assert.Same(Get<TabPage>("rtab_SumQuestion"), Page("tabf_Reading"));
+            Assert.True(Get<RichTextBox>("rtb_sumAnswer4").Visible && Get<RichTextBox>("rtb_SumSelected4").Visible);
+
+            foreach (char item in "BDCA")
+            {
+                Click("rtb_SumSelected" + ("BDCA".IndexOf(item) + 1));
+                Get<CheckBox>("ckb_sumAnswer" + (item - 'A' + 1)).Checked = true;
+            }
+            Click("btn_nextQuestion");
+            Click("btn_preQuestion");
+            string saved = File.ReadAllLines(Path.Combine(user, "Listening.txt"))[32];
+            Assert.Equal("BDCA BDCA 1", string.Join(" ", saved.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(2)));
         }
 
         [Fact]

@@ -110,6 +110,7 @@ namespace TPO.UI
             Timer_Speaking.Stop();
             // Puts the pause button back to its "pause" image so it matches IsPause after a reset.
             // The image is read from a path relative to the working directory.
+            IsPause = false;
             btn_pause.BackgroundImage = System.Drawing.Image.FromFile("Tests" + '/' + "Direction" + '/' + "pause.jpg");
             btn_pause.Visible = false;
             llbl_rightAnswer.Visible = false;
@@ -436,11 +437,13 @@ namespace TPO.UI
                     if (m == lyrs.LrcList.Count - 1)//last sentence
                     {
                         flp_passage.Controls.Add(lnk_lrc[i]);
+                        m++;
                         break;
                     }
                     else if (j == 31 || ltemp.sText.Trim().Equals(""))
                     {
                         flp_passage.Controls.Add(lnk_lrc[i]);
+                        m++;
                         break;
                     }
                     else
@@ -448,9 +451,9 @@ namespace TPO.UI
                         m++;
                     }
                 }
-                // Stops once the last line has been reached. Without this check the outer loop
+                // Stops once the last line has been added. Without this check the outer loop
                 // would keep creating empty labels until all 32 slots were used.
-                if (m >= lyrs.LrcList.Count - 1)
+                if (m >= lyrs.LrcList.Count)
                     return;
                 i++;
             }

@@ -308,6 +308,20 @@ namespace TPO.UI
 						int rcount=CurrentQuestion.RowStrs.Count;	//总行数(数组列数)
 						ltlp_table.RowCount=rcount+1;
 						ltlp_table.ColumnCount=ccount+1;
+						// The whole control grid is cleared first so cells and ticks of an earlier
+						// table do not stay on screen or get saved as this question's answers.
+						for(int i=0; i<LRtbTableCol.Length; i++)
+						{
+							LRtbTableCol[i].Rtf="";
+							LRtbTableCol[i].Visible=false;
+							for(int j=0; j<LRtbTableRow.Length; j++)
+							{
+								LRtbTableRow[j].Rtf="";
+								LRtbTableRow[j].Visible=false;
+								LCkbTable[j][i].Visible=false;
+								LCkbTable[j][i].Checked=false;
+							}
+						}
 						for(int i=0; i<ccount; i++)
 						{
 							LRtbTableCol[i].Rtf=(string)CurrentQuestion.ColStrs[i];
@@ -321,6 +335,14 @@ namespace TPO.UI
 						{
 							LRtbTableRow[j].Rtf=(string)CurrentQuestion.RowStrs[j];
 							LRtbTableRow[j].Visible=true;
+						}
+						// The saved picks are ticked again; a row saved as ccount+1 has none. Each
+						// tick saves the answers anew from the grid, so the loop reads a copy.
+						ArrayList savedTable=new ArrayList(CurrentQuestion.UserAnswers);
+						for(int j=0; j<savedTable.Count; j++)
+						{
+							if((int)savedTable[j]<=ccount)
+								LCkbTable[j][(int)savedTable[j]-1].Checked=true;
 						}
 						if(ckb_ShowAnswer.Checked==true)
 						{

@@ -661,6 +661,7 @@ namespace TPO.UI
                     }
                     MyTable.Rows.Add(MyRow);
                 }
+                rb.Dispose();
                 dgv_readingReview.DataSource = MyTable;
             }
         }

@@ -349,6 +349,7 @@ namespace TPO.UI
 				this.SReadingMaterials[i] = richTextBox.SelectedRtf;
 				startpos = startpos + length ;
 			}
+			richTextBox.Dispose();
 		}
 
 		private void LoadWritingQuestion()
@@ -373,6 +374,7 @@ namespace TPO.UI
 				this.WritingQuestions[i] = richTextBox.SelectedRtf;
 				startpos = startpos + length ;
 			}
+			richTextBox.Dispose();
 
 		}
 	}

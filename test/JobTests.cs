@@ -205,6 +205,24 @@ namespace TPO.Tests
         }
 
         [Fact]
+        public void AReadingTableShowsOnlyTheTicksSavedForIt()
+        {
+            AnswerFirstReadingQuestion();
+            Answering("OK", () => { for (int i = 1; i < 8; i++) Click("btn_nextQuestion"); });
+            CheckBox[][] grid = Get<CheckBox[][]>("LCkbTable");
+            grid[0][1].Checked = true;
+            Click("btn_preQuestion");
+            Click("btn_nextQuestion");
+            Assert.True(grid[0][1].Checked);
+
+            Click("btn_mainmenu");
+            AnswerFirstReadingQuestion();
+            Answering("OK", () => { for (int i = 1; i < 8; i++) Click("btn_nextQuestion"); });
+            Assert.Equal("Question 8 of 8", Get<Label>("lbl_questionNO").Text);
+            Assert.False(grid[0][1].Checked);
+        }
+
+        [Fact]
         public void ASummaryChoiceGoesIntoThePickedSlotAndComesBack()
         {
             AnswerFirstReadingQuestion();
@@ -284,6 +302,16 @@ namespace TPO.Tests
             Click("btn_preQuestion");
             Assert.Equal(2, Get<int>("QuestionNO"));
             Assert.Equal("B", File.ReadAllLines(Path.Combine(user, "Listening.txt"))[1].Substring(30, 15).Trim());
+        }
+
+        [Fact]
+        public void ATranscriptShowsEveryLineOnceAcrossABlankLine()
+        {
+            string lrc = Path.GetTempFileName();
+            File.WriteAllLines(lrc, new[] { "[00:00.00]One", "[00:01.00]", "[00:02.00]Two" });
+            Invoke("loadLRC", lrc);
+            File.Delete(lrc);
+            Assert.Equal("OneTwo", string.Concat(Get<FlowLayoutPanel>("flp_passage").Controls.OfType<LinkLabel>().Select(l => l.Text)));
         }
 
         /// <summary>

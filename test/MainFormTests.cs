@@ -15,16 +15,16 @@ using Xunit;
 namespace TPO.Tests
 {
     /// <summary>
-    /// Each job of the program, driven through the real MainForm and its own handlers on sample
+    /// Each task of the program, driven through the real MainForm and its own handlers on sample
     /// test 1. The activation statics are set here, as only a test may set them.
     /// </summary>
-    public class JobTests : IDisposable
+    public class MainFormTests : IDisposable
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         readonly MainForm form;
         readonly string user;
 
-        public JobTests()
+        public MainFormTests()
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             TestBaseForm.ISACTIVED = true;

@@ -308,23 +308,23 @@ namespace TPO.UI
 			RichTextBox richTextBox = new RichTextBox();
 			richTextBox.Rtf = rtfcontent;
 
-			string qid = richTextBox.Text;
-			string[] temparray;
+			string text = richTextBox.Text;
+			string[] pieces;
 			// RemoveEmptyEntries drops an empty piece after the final marker; an empty piece
 			// between two markers is also dropped, which would shift every later offset and
 			// selection.
-			temparray = qid.Split(new string[] {"</Q>"}, StringSplitOptions.RemoveEmptyEntries);
+			pieces = text.Split(new string[] {"</Q>"}, StringSplitOptions.RemoveEmptyEntries);
 
 			int startpos = 0;
 			int length = 0;
 			// Fixed to six slots; a file with more than six pieces throws
 			// IndexOutOfRangeException, and fewer leave the trailing slots null.
 			SpeakingQuestions = new string[6];
-			for(int i=0;i<temparray.Length;i++)
+			for(int i=0;i<pieces.Length;i++)
 			{
 				// Worked example: text "ab</Q>cde</Q>" splits to "ab" and "cde"; the first
 				// selection is 0..2, the next starts at 2 + 4 = 6 and is 3 long.
-				length = temparray[i].Length + "</Q>".Length;
+				length = pieces[i].Length + "</Q>".Length;
 				richTextBox.SelectionStart = startpos;
 				richTextBox.SelectionLength = length - "</Q>".Length;
 				this.SpeakingQuestions[i] = richTextBox.SelectedRtf;
@@ -334,16 +334,16 @@ namespace TPO.UI
 			rtfcontent = TPOFile.RtfReader.getRTF("Tests/" + this.TPONO.ToString() + "/Speaking/reading.rtf");
 			richTextBox.Rtf = rtfcontent;
 
-			qid = richTextBox.Text;
-			temparray = qid.Split(new string[] {"</R>"}, StringSplitOptions.RemoveEmptyEntries);
+			text = richTextBox.Text;
+			pieces = text.Split(new string[] {"</R>"}, StringSplitOptions.RemoveEmptyEntries);
 
 			startpos = 0;
 			length = 0;
 			// Two reading slots; a third piece throws IndexOutOfRangeException.
 			SReadingMaterials = new string[2];
-			for(int i=0;i<temparray.Length;i++)
+			for(int i=0;i<pieces.Length;i++)
 			{
-				length = temparray[i].Length + "</R>".Length;
+				length = pieces[i].Length + "</R>".Length;
 				richTextBox.SelectionStart = startpos;
 				richTextBox.SelectionLength = length - "</R>".Length;
 				this.SReadingMaterials[i] = richTextBox.SelectedRtf;
@@ -358,17 +358,17 @@ namespace TPO.UI
 			RichTextBox richTextBox = new RichTextBox();
 			richTextBox.Rtf = rtfcontent;
 
-			string qid = richTextBox.Text;
-			string[] temparray;
-			temparray = qid.Split(new string[] {"</Q>"}, StringSplitOptions.RemoveEmptyEntries);
+			string text = richTextBox.Text;
+			string[] pieces;
+			pieces = text.Split(new string[] {"</Q>"}, StringSplitOptions.RemoveEmptyEntries);
 
 			int startpos = 0;
 			int length = 0;
 			// Two writing slots; a third piece throws IndexOutOfRangeException.
 			WritingQuestions = new string[2];
-			for(int i=0;i<temparray.Length;i++)
+			for(int i=0;i<pieces.Length;i++)
 			{
-				length = temparray[i].Length + "</Q>".Length;
+				length = pieces[i].Length + "</Q>".Length;
 				richTextBox.SelectionStart = startpos;
 				richTextBox.SelectionLength = length - "</Q>".Length;
 				this.WritingQuestions[i] = richTextBox.SelectedRtf;

@@ -267,7 +267,7 @@ namespace TPO.UI
             int clickPosition = rtb_Passage.GetCharIndexFromPosition(e.Location);
             Question q;
             int length;
-            RichTextBox tmpRtb;
+            RichTextBox sentenceBox;
 
             if (QuestionNO > 0)
             {
@@ -283,14 +283,14 @@ namespace TPO.UI
                     // below can assume one sentence at most.
                     if (PreInsertPosition != -1)
                     {
-                        tmpRtb = new RichTextBox();
-                        tmpRtb.Rtf = InsertSetenceRtf;
+                        sentenceBox = new RichTextBox();
+                        sentenceBox.Rtf = InsertSetenceRtf;
                         // The sentence is measured as plain text by loading its RTF into a
                         // throwaway box, because the RTF string length is not the number of
                         // characters it takes up in the passage.
-                        length = tmpRtb.TextLength;
+                        length = sentenceBox.TextLength;
 
-                        tmpRtb.Dispose();
+                        sentenceBox.Dispose();
                         rtb_Passage.SelectionStart = PreInsertPosition;
                         rtb_Passage.SelectionLength = length;
                         rtb_Passage.SelectedText = "\u2588";
@@ -324,13 +324,13 @@ namespace TPO.UI
                         // second click on a position toggles it off.
                         PreInsertPosition = -1;
                     }
-                    string cpString = rtb_Passage.Text;
+                    string passageText = rtb_Passage.Text;
                     // Counting the '█' markers before the click gives the zero-based insert slot:
                     // text "ab█cd█" clicked at index 5 splits "ab█cd" into 2 pieces, so slot 1 is
                     // checked. Markers and the inserted sentence must not contain '█' or the count
                     // shifts.
-                    int questionProsited = cpString.Substring(0, clickPosition).Split(new char[] { '\u2588' }).Length - 1;
-                    CkbReading[questionProsited].Checked = true;
+                    int insertSlot = passageText.Substring(0, clickPosition).Split(new char[] { '\u2588' }).Length - 1;
+                    CkbReading[insertSlot].Checked = true;
 
                     rtb_Passage.DeselectAll();
                 }
@@ -427,14 +427,14 @@ namespace TPO.UI
             String rbName = rb.Name;
             // The last character of the control name is its one-based slot, so this only works for
             // names that end in a single digit 1 to 9.
-            int tabnum = Convert.ToInt16(rbName.Substring(rbName.Length - 1));
-            if (SummarySelectedAnswerIndex != tabnum)
+            int slot = Convert.ToInt16(rbName.Substring(rbName.Length - 1));
+            if (SummarySelectedAnswerIndex != slot)
             {
                 // Only a slot with almost no text can take a pick; fewer than 4 characters is
                 // treated as empty.
                 if (rb.TextLength < 4)
                 {
-                    SummarySelectedAnswerIndex = tabnum;
+                    SummarySelectedAnswerIndex = slot;
                     rb.BackColor = Color.Tan;
                     if (RtbPreviousSelected != null) RtbPreviousSelected.BackColor = Color.LightGray;
                     RtbPreviousSelected = rb;
@@ -463,21 +463,21 @@ namespace TPO.UI
             if (ckb.Checked)
             {
                 String ckbName = ckb.Name;
-                int tabnum = Convert.ToInt16(ckbName.Substring(ckbName.Length - 1));
+                int choice = Convert.ToInt16(ckbName.Substring(ckbName.Length - 1));
 
                 // SummarySelectedAnswerIndex is one-based and never -1 here, because the boxes are
                 // disabled while no slot is chosen.
-                SummarySelectedAnswers[SummarySelectedAnswerIndex - 1] = tabnum;
+                SummarySelectedAnswers[SummarySelectedAnswerIndex - 1] = choice;
 
                 CkbSummarySelected[SummarySelectedAnswerIndex - 1].Visible = true;
                 CkbSummarySelected[SummarySelectedAnswerIndex - 1].Text = ckb.Text;
 
                 RtbSumSelected[SummarySelectedAnswerIndex - 1].Visible = true;
-                RtbSumSelected[SummarySelectedAnswerIndex - 1].Rtf = RtbSumAnswersToBeSelected[tabnum - 1].Rtf;
+                RtbSumSelected[SummarySelectedAnswerIndex - 1].Rtf = RtbSumAnswersToBeSelected[choice - 1].Rtf;
 
                 //答案悬空、局部背景处理
                 if (!ckb_ShowAnswer.Checked)
-                    RtbSumAnswersToBeSelected[tabnum - 1].Visible = false;
+                    RtbSumAnswersToBeSelected[choice - 1].Visible = false;
 
                 ckb.Visible = false;
                 // Unchecking after the move lets the same box fire again later, once its choice is
@@ -498,20 +498,20 @@ namespace TPO.UI
             if (!ckb.Checked)
             {
                 String ckbName = ckb.Name;
-                int ckbindex = Convert.ToInt16(ckbName.Substring(ckbName.Length - 1));
+                int slot = Convert.ToInt16(ckbName.Substring(ckbName.Length - 1));
 
                 // The stored value is the one-based number of the choice that was placed here, and
                 // 0 means empty. An empty slot would index -1 below.
-                int tabindex = SummarySelectedAnswers[ckbindex - 1];
+                int choice = SummarySelectedAnswers[slot - 1];
 
-                SummarySelectedAnswers[ckbindex - 1] = 0;
+                SummarySelectedAnswers[slot - 1] = 0;
 
                 ckb.Visible = false;
                 ckb.Text = "";
-                RtbSumSelected[ckbindex - 1].Text = "";
+                RtbSumSelected[slot - 1].Text = "";
 
-                RtbSumAnswersToBeSelected[tabindex - 1].Visible = true;
-                CkbSummary[tabindex - 1].Visible = true;
+                RtbSumAnswersToBeSelected[choice - 1].Visible = true;
+                CkbSummary[choice - 1].Visible = true;
 
                 // The box is set back to checked so that it fires again the next time it is
                 // cleared; this nested change does nothing because the handler acts only on
@@ -532,12 +532,12 @@ namespace TPO.UI
         #region listening和reading选项的单选事件
         public void Ckb_CheckedChanged(object sender, EventArgs e)
         {
-            CheckBox nowck = (CheckBox)sender;
+            CheckBox box = (CheckBox)sender;
             Question q;
             switch (TestSection)
             {
                 case TPO.Utility.TestingSection.READING:
-                    if (nowck.Checked)
+                    if (box.Checked)
                     {
                         q = ((Question)TestQuestions.Questions[QuestionNO - 1]);
                         SaveUserAnswers();
@@ -546,11 +546,11 @@ namespace TPO.UI
                         // unlocked.
                         if (q.RightAnswers.Length == 1)
                         {
-                            nowck.Enabled = false;
+                            box.Enabled = false;
                             for (int i = 0; i < CkbReading.Length; i++)
                             {
                                 //激活当前组件
-                                if (nowck != CkbReading[i])
+                                if (box != CkbReading[i])
                                 {
                                     CkbReading[i].Checked = false;
                                     CkbReading[i].Enabled = true;
@@ -561,25 +561,25 @@ namespace TPO.UI
                         // one mark per row.
                         for (int i = 0; i < 9; i++)
                         {
-                            OnlyOneCheck(LCkbTable[i], nowck);
+                            OnlyOneCheck(LCkbTable[i], box);
                         }
                     }
                     break;
                 case TPO.Utility.TestingSection.LISTENING:
-                    if (nowck.Checked)
+                    if (box.Checked)
                     {
                         q = ((Question)TestQuestions.Questions[QuestionNO - 1]);
                         for (int i = 0; i < 9; i++)
                         {
-                            OnlyOneCheck(LCkbTable[i], nowck);
+                            OnlyOneCheck(LCkbTable[i], box);
                         }
                         if (q.RightAnswers.Length == 1)
                         {
-                            nowck.Enabled = false;
+                            box.Enabled = false;
                             for (int i = 0; i < LCkbAnswers.Length; i++)
                             {
                                 //激活当前组件
-                                if (nowck != LCkbAnswers[i])
+                                if (box != LCkbAnswers[i])
                                 {
                                     LCkbAnswers[i].Checked = false;
                                     LCkbAnswers[i].Enabled = true;
@@ -640,24 +640,24 @@ namespace TPO.UI
 
                 RichTextBox rb = new RichTextBox();
                 DataRow MyRow;
-                Question nowq;
-                String exc;
+                Question question;
+                String excerpt;
                 for (int i = 0; i < TestQuestions.QuestionCount; i++)
                 {
                     MyRow = MyTable.NewRow();
-                    nowq = (Question)TestQuestions.Questions[i];
-                    MyRow["QuestionID"] = nowq.ID;
-                    rb.Rtf = nowq.QuestionTitle;
-                    exc = rb.Text;
+                    question = (Question)TestQuestions.Questions[i];
+                    MyRow["QuestionID"] = question.ID;
+                    rb.Rtf = question.QuestionTitle;
+                    excerpt = rb.Text;
                     // Excerpts are cut at 100 characters so grid rows stay one line.
-                    if (exc.Length > 100) MyRow["QuestionExcerpt"] = exc.Substring(0, 100) + "...";
-                    else MyRow["QuestionExcerpt"] = exc;
-                    if (nowq.IsAnswered) MyRow["QuestionStatus"] = "Answered";
+                    if (excerpt.Length > 100) MyRow["QuestionExcerpt"] = excerpt.Substring(0, 100) + "...";
+                    else MyRow["QuestionExcerpt"] = excerpt;
+                    if (question.IsAnswered) MyRow["QuestionStatus"] = "Answered";
                     else MyRow["QuestionStatus"] = "Not Answered";
-                    MyRow["MyAnswer"] = nowq.UserAnswersStr;
+                    MyRow["MyAnswer"] = question.UserAnswersStr;
                     if (rb_PracticeMode.Checked)
                     {
-                        MyRow["StandardAnswer"] = nowq.RightAnswersStr;
+                        MyRow["StandardAnswer"] = question.RightAnswersStr;
                     }
                     MyTable.Rows.Add(MyRow);
                 }

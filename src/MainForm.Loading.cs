@@ -230,24 +230,24 @@ namespace TPO.UI
                         // The remaining time goes down by one second per tick only while a
                         // question is showing (QuestionNO > 0). For example "02:30" becomes
                         // "02:29".
-                        DateTime d1 = DateTime.ParseExact("00:01", "mm:ss", null);
-                        DateTime d2 = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                        TimeSpan d3 = d2 - d1;
-                        lbl_timeremain.Text = d3.Minutes.ToString().PadLeft(2, '0') + ":" + d3.Seconds.ToString().PadLeft(2, '0');
+                        DateTime oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
+                        DateTime current = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                        TimeSpan remaining = current - oneSecond;
+                        lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                     }
 
                     if (QuestionNO >= 1)
                     {
                         // QuestionNO is 1-based, while TestQuestions.Questions is 0-based.
-                        Question quesiton = (Question)TestQuestions.Questions[QuestionNO - 1];
-                        QuestionType questionType = quesiton.QuestionType;
+                        Question question = (Question)TestQuestions.Questions[QuestionNO - 1];
+                        QuestionType questionType = question.QuestionType;
                         switch (questionType)
                         {
                             case QuestionType.TABEL:
                                 if (ckb_ShowAnswer.Checked)
                                 {
                                     this.lbl_tableAnswer.Visible = true;
-                                    this.lbl_tableAnswer.Text = quesiton.RightAnswersStr;
+                                    this.lbl_tableAnswer.Text = question.RightAnswersStr;
                                 }
                                 else
                                 {
@@ -256,20 +256,20 @@ namespace TPO.UI
                                 break;
                             case QuestionType.SORT:
                                 // A sort question shows its items and the slots to put them in.
-                                if (quesiton.QuestionType == QuestionType.SORT)
+                                if (question.QuestionType == QuestionType.SORT)
                                 {
-                                    rtb_sumQuestion.Rtf = quesiton.QuestionTitle;
+                                    rtb_sumQuestion.Rtf = question.QuestionTitle;
                                     rtb_sumQuestion.Visible = true;
                                     
-                                    for (int i = 0; i < quesiton.Answers.Length && i < CkbSummary.Length; i++)
+                                    for (int i = 0; i < question.Answers.Length && i < CkbSummary.Length; i++)
                                     {
                                         this.RtbSumAnswersToBeSelected[i].Visible = true;
                                         this.CkbSummary[i].Visible = true;
 
-                                        this.RtbSumAnswersToBeSelected[i].Rtf = quesiton.Answers[i];
+                                        this.RtbSumAnswersToBeSelected[i].Rtf = question.Answers[i];
                                     }
 
-                                    for (int i = 0; i < quesiton.RightAnswers.Length; i++)
+                                    for (int i = 0; i < question.RightAnswers.Length; i++)
                                     {
                                         RtbSumSelected[i].Visible = true;
                                     }
@@ -281,11 +281,11 @@ namespace TPO.UI
                                 // The loop is bounded by CkbReading.Length but indexes LRtbAnswers
                                 // and LCkbAnswers, so those arrays need at least as many entries
                                 // as CkbReading.
-                                for (int i = 0; i < quesiton.Answers.Length && i < CkbReading.Length; i++)
+                                for (int i = 0; i < question.Answers.Length && i < CkbReading.Length; i++)
                                 {
                                     LRtbAnswers[i].Visible = true;
                                     LCkbAnswers[i].Visible = true;
-                                    LRtbAnswers[i].Rtf = quesiton.Answers[i];
+                                    LRtbAnswers[i].Rtf = question.Answers[i];
                                 }
                                 break;
                         }
@@ -312,10 +312,10 @@ namespace TPO.UI
                 // the directions step.
                 if (CurrentReadingStep >= 1)
                 {
-                    DateTime d1 = DateTime.ParseExact("00:01", "mm:ss", null);
-                    DateTime d2 = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                    TimeSpan d3 = d2 - d1;
-                    lbl_timeremain.Text = d3.Minutes.ToString().PadLeft(2, '0') + ":" + d3.Seconds.ToString().PadLeft(2, '0');
+                    DateTime oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
+                    DateTime current = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                    TimeSpan remaining = current - oneSecond;
+                    lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                 }
             }
         }
@@ -689,15 +689,15 @@ namespace TPO.UI
             // The change is only spread to the other boxes when ckb belongs to ckbList; otherwise
             // nothing changes.
             int length = ckbList.Length;
-			bool Flag = false;
+			bool inList = false;
 			for(int i=0;i < length;i++){
 				if (ckb.Equals(ckbList[i])) {
-					Flag = true;
+					inList = true;
 				}
 			}
 			// Unchecking a box leaves the others as they are, so the group allows none checked but
 			// never more than one.
-			if (ckb.Checked && Flag) {
+			if (ckb.Checked && inList) {
 				for(int i=0;i<length;i++){
 					if(!ckb.Equals(ckbList[i])){
 						ckbList[i].Checked = false;

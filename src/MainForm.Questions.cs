@@ -52,13 +52,13 @@ namespace TPO.UI
 							// A stored value of 0 marks an empty summary slot and is skipped. A
 							// positive value is the 1-based choice number, so it is shifted down
 							// by one to index CkbSummary.
-							int apos=Convert.ToInt16(CurrentQuestion.UserAnswers[i]);
-							if(apos>0)
+							int choice=Convert.ToInt16(CurrentQuestion.UserAnswers[i]);
+							if(choice>0)
 							{
 								// After the loop this holds one past the last filled slot, which
 								// is where the next pick goes.
 								SummarySelectedAnswerIndex=i+1;
-								CkbSummary[apos-1].Checked=true;
+								CkbSummary[choice-1].Checked=true;
 							}
 						}
 					}
@@ -281,11 +281,11 @@ namespace TPO.UI
 					}
 					for(int i=0; i<CurrentQuestion.UserAnswers.Count; i++)
 					{
-						int apos=Convert.ToInt16(CurrentQuestion.UserAnswers[i]);
-						if(apos>0)
+						int choice=Convert.ToInt16(CurrentQuestion.UserAnswers[i]);
+						if(choice>0)
 						{
 							SummarySelectedAnswerIndex=i+1;
-							CkbSummary[apos-1].Checked=true;
+							CkbSummary[choice-1].Checked=true;
 						}
 					}
 					
@@ -513,15 +513,15 @@ namespace TPO.UI
 							if(CurrentQuestion.QuestionType==TPO.Utility.QuestionType.TABEL)
 							{
 								int ccount=CurrentQuestion.ColStrs.Count;	//要填的内容总列数(数组行数)
-								bool HasSelectKB=false;
+								bool rowTicked=false;
 								for(int i=0; i<CurrentQuestion.RowStrs.Count; i++)
 								{
-									HasSelectKB=false;
+									rowTicked=false;
 									for(int j=0; j<CurrentQuestion.ColStrs.Count; j++)
 									{
 										if(LCkbTable[i][j].Checked==true)
 										{
-											HasSelectKB=true;
+											rowTicked=true;
 											CurrentQuestion.UserAnswers.Add(j+1);
 											break;
 										}
@@ -529,7 +529,7 @@ namespace TPO.UI
 									// A table row with no ticked box is saved as ccount+1, one
 									// past the last column, so every row adds exactly one entry.
 									// Only the first ticked column in a row is kept.
-									if(HasSelectKB==false)
+									if(rowTicked==false)
 										CurrentQuestion.UserAnswers.Add(ccount+1);
 								}
 							}
@@ -566,20 +566,20 @@ namespace TPO.UI
 							if(CurrentQuestion.QuestionType==TPO.Utility.QuestionType.TABEL)
 							{
 								int ccount=CurrentQuestion.ColStrs.Count;	//要填的内容总列数(数组行数)
-								bool HasSelectKB=false;
+								bool rowTicked=false;
 								for(int i=0; i<CurrentQuestion.RowStrs.Count; i++)
 								{
-									HasSelectKB=false;
+									rowTicked=false;
 									for(int j=0; j<CurrentQuestion.ColStrs.Count; j++)
 									{
 										if(LCkbTable[i][j].Checked==true)
 										{
-											HasSelectKB=true;
+											rowTicked=true;
 											CurrentQuestion.UserAnswers.Add(j+1);
 											break;
 										}
 									}
-									if(HasSelectKB==false)
+									if(rowTicked==false)
 										CurrentQuestion.UserAnswers.Add(ccount+1);
 								}
 							}

@@ -388,8 +388,8 @@ namespace TPO.UI
         /// </summary>
         private void loadLRC(string lrcPath)
         {
-            LyricsReader lyrs = new LyricsReader();
-            lyrs.ReadLRCFile(lrcPath);
+            LyricsReader lyrics = new LyricsReader();
+            lyrics.ReadLRCFile(lrcPath);
             int pos = 0;
             LinkLabel[] lnk_lrc = new LinkLabel[32];            
             int i = 0;
@@ -406,11 +406,11 @@ namespace TPO.UI
                 lnk_lrc[i].LinkClicked += new LinkLabelLinkClickedEventHandler(linkLabel_Click);
                 int j = 0;
                 pos = 0;               
-                while(m<lyrs.LrcList.Count)
+                while(m<lyrics.LrcList.Count)
                 {
                     j++;
-                    LyricsReader.Lrc ltemp = (LyricsReader.Lrc)lyrs.LrcList[m];
-                    string strSentence = ltemp.sText;
+                    LyricsReader.Lrc line = (LyricsReader.Lrc)lyrics.LrcList[m];
+                    string strSentence = line.sText;
                     int len = 0;
                     // A line ending in <BR> closes a paragraph. The marker is removed and a blank
                     // line is added in its place. The link length counts the four characters of
@@ -432,15 +432,15 @@ namespace TPO.UI
                     }
                     // The link covers this line's characters starting at pos. The time stamp is
                     // stored as a string, and linkLabel_Click parses it back with Convert.ToInt32.
-                    lnk_lrc[i].Links.Add(pos, len, ltemp.iTime.ToString());
+                    lnk_lrc[i].Links.Add(pos, len, line.iTime.ToString());
                     pos += len;
-                    if (m == lyrs.LrcList.Count - 1)//last sentence
+                    if (m == lyrics.LrcList.Count - 1)//last sentence
                     {
                         flp_passage.Controls.Add(lnk_lrc[i]);
                         m++;
                         break;
                     }
-                    else if (j == 31 || ltemp.sText.Trim().Equals(""))
+                    else if (j == 31 || line.sText.Trim().Equals(""))
                     {
                         flp_passage.Controls.Add(lnk_lrc[i]);
                         m++;
@@ -453,7 +453,7 @@ namespace TPO.UI
                 }
                 // Stops once the last line has been added. Without this check the outer loop
                 // would keep creating empty labels until all 32 slots were used.
-                if (m >= lyrs.LrcList.Count)
+                if (m >= lyrics.LrcList.Count)
                     return;
                 i++;
             }

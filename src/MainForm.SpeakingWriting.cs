@@ -20,9 +20,9 @@ namespace TPO.UI
         /// </summary>
         private void Timer_Speaking_Tick(object sender, EventArgs e)
         {
-            DateTime ori;
+            DateTime oneSecond;
             DateTime currenttime;
-            TimeSpan rtimer;
+            TimeSpan remaining;
             string mp3File = "";
 
             if (TestSection == TestingSection.SPEAKING)
@@ -183,22 +183,22 @@ namespace TPO.UI
                                 HasLoadMP3 = true;
                             }
                             //进行倒计时
-                            ori = DateTime.ParseExact("00:01", "mm:ss", null);
+                            oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
                             // Every countdown keeps its remaining time only in lbl_timeremain's
                             // text. Each tick parses it as "mm:ss", takes one second off and
                             // writes it back, so "00:45" becomes "00:44". The "mm:ss" pattern only
                             // works while the value stays below 60 minutes.
                             currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            rtimer = currenttime - ori;
+                            remaining = currenttime - oneSecond;
 
-                            lbl_timeremain.Text = rtimer.Minutes.ToString().PadLeft(2, '0') + ":" + rtimer.Seconds.ToString().PadLeft(2, '0');
+                            lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                             srtb_timeindicator.Text = "READING TIME";
                             srtb_timer.Text = "00:" + lbl_timeremain.Text;
 
-                            DateTime tests = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            DateTime readingLeft = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
                             // The countdown ends on the tick that writes "00:00", so a 45-second
                             // start ends after 45 ticks.
-                            if (tests <= DateTime.ParseExact("00:00", "mm:ss", null))
+                            if (readingLeft <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 CurrentSpeakingStep = 4;
                                 HasLoadMP3 = false;
@@ -353,13 +353,13 @@ namespace TPO.UI
                                 HasLoadMP3 = true;
                             }
                             //进行倒计时
-                            ori = DateTime.ParseExact("00:01", "mm:ss", null);
+                            oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
                             currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            rtimer = currenttime - ori;   
-                            lbl_timeremain.Text = rtimer.Minutes.ToString().PadLeft(2, '0') + ":" + rtimer.Seconds.ToString().PadLeft(2, '0');
+                            remaining = currenttime - oneSecond;   
+                            lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                             srtb_timer.Text = "00:" + lbl_timeremain.Text;
-                            DateTime testtime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            if (testtime <= DateTime.ParseExact("00:00", "mm:ss", null))
+                            DateTime preparationLeft = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            if (preparationLeft <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 // When preparation ends, the same label is reloaded with the
                                 // response time: 45 s for questions 1 and 2, 60 s otherwise. Step
@@ -420,17 +420,17 @@ namespace TPO.UI
                                 HasLoadMP3 = true;
                             }
                             //进行倒计时
-                            ori = DateTime.ParseExact("00:01", "mm:ss", null);
+                            oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
                             currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            rtimer = currenttime - ori;
-                            lbl_timeremain.Text = rtimer.Minutes.ToString().PadLeft(2, '0') + ":" + rtimer.Seconds.ToString().PadLeft(2, '0');
+                            remaining = currenttime - oneSecond;
+                            lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                             srtb_timeindicator.Visible = true;
                             srtb_timer.Visible = true;
                             srtb_timer.Text = "00:" + lbl_timeremain.Text;
-                            DateTime correcttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            DateTime responseLeft = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
                             // Recording stops in the same tick that moves to step 10, so the
                             // answer covers exactly the response countdown.
-                            if (correcttime <= DateTime.ParseExact("00:00", "mm:ss", null))
+                            if (responseLeft <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 CurrentSpeakingStep = 10;
                                 MP3Recorder.Stop();
@@ -554,12 +554,12 @@ namespace TPO.UI
                                 HasLoadMP3 = true;
                             }
                             //进行倒计时
-                            ori = DateTime.ParseExact("00:01", "mm:ss", null);
+                            oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
                             currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            rtimer = currenttime - ori;
-                            lbl_timeremain.Text = rtimer.Minutes.ToString().PadLeft(2, '0') + ":" + rtimer.Seconds.ToString().PadLeft(2, '0');
-                            DateTime tests = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            if (tests <= DateTime.ParseExact("00:00", "mm:ss", null))
+                            remaining = currenttime - oneSecond;
+                            lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
+                            DateTime readingLeft = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            if (readingLeft <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 CurrentWritingStep = 3;
                                 HasLoadMP3 = false;
@@ -673,15 +673,15 @@ namespace TPO.UI
                                 HasLoadMP3 = true;
                             }
                             //进行倒计时
-                            ori = DateTime.ParseExact("00:01", "mm:ss", null);
+                            oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
                             currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            rtimer = currenttime - ori;
-                            lbl_timeremain.Text = rtimer.Minutes.ToString().PadLeft(2, '0') + ":" + rtimer.Seconds.ToString().PadLeft(2, '0');
-                            DateTime time = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            remaining = currenttime - oneSecond;
+                            lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
+                            DateTime essay1Left = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
                             // The first essay is saved to write1.txt on every tick, so the file
                             // always holds at most one second's worth of unsaved typing.
                             WriteWritingAnswers("write1.txt", wrtb_writing2.Text);
-                            if (time <= DateTime.ParseExact("00:00", "mm:ss", null))
+                            if (essay1Left <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 // The timer is stopped while the modal "Time over" box is up, so
                                 // further ticks cannot run this step again behind the dialog. It
@@ -728,12 +728,12 @@ namespace TPO.UI
                             // first tick right after it was cleared.
                             WriteWritingAnswers("write2.txt", wrtb_writing2.Text);
                             //进行倒计时
-                            ori = DateTime.ParseExact("00:01", "mm:ss", null);
+                            oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
                             currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            rtimer = currenttime - ori;
-                            lbl_timeremain.Text = rtimer.Minutes.ToString().PadLeft(2, '0') + ":" + rtimer.Seconds.ToString().PadLeft(2, '0');
-                            DateTime time2 = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
-                            if (time2 <= DateTime.ParseExact("00:00", "mm:ss", null))
+                            remaining = currenttime - oneSecond;
+                            lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
+                            DateTime essay2Left = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            if (essay2Left <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 // The final text is saved before the modal box and the return to
                                 // the main menu.

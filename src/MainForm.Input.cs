@@ -271,7 +271,7 @@ namespace TPO.UI
 
             if (QuestionNO > 0)
             {
-                q = ((Question)TestQuestions.Questions[QuestionNO - 1]);
+                q = (Question)TestQuestions.Questions[QuestionNO - 1];
                 // Only a click on a '█' marker counts as an insert. GetCharIndexFromPosition
                 // returns the nearest character, so the index stays inside the text whenever the
                 // text is not empty.
@@ -343,7 +343,7 @@ namespace TPO.UI
             Question q;
             if (QuestionNO > 0)
             {
-                q = ((Question)TestQuestions.Questions[QuestionNO - 1]);
+                q = (Question)TestQuestions.Questions[QuestionNO - 1];
                 if (q.QuestionType == TPO.Utility.QuestionType.INSERT)
                 {
                     if (rtb_Passage.Text[clickPosition].Equals('█'))
@@ -370,14 +370,14 @@ namespace TPO.UI
             foreach (Control con in control.Controls)
             {
                 // Convert.ToInt16 throws once a scaled coordinate goes past 32767.
-                con.Top = (int)Convert.ToInt16(Convert.ToDouble(con.Top) * scale1);
-                con.Left = (int)Convert.ToInt16(Convert.ToDouble(con.Left) * scale2);
+                con.Top = Convert.ToInt16(Convert.ToDouble(con.Top) * scale1);
+                con.Left = Convert.ToInt16(Convert.ToDouble(con.Left) * scale2);
                 // Controls with a background image keep their size so the image is not stretched;
                 // only their position moves.
                 if (con.BackgroundImage == null)
                 {
-                    con.Height = (int)Convert.ToInt16(Convert.ToDouble(con.Height) * scale1);
-                    con.Width = (int)Convert.ToInt16(Convert.ToDouble(con.Width) * scale2);
+                    con.Height = Convert.ToInt16(Convert.ToDouble(con.Height) * scale1);
+                    con.Width = Convert.ToInt16(Convert.ToDouble(con.Width) * scale2);
                 }
                 ChangeControlSize(con, scale1, scale2);
             }
@@ -539,7 +539,7 @@ namespace TPO.UI
                 case TPO.Utility.TestingSection.READING:
                     if (box.Checked)
                     {
-                        q = ((Question)TestQuestions.Questions[QuestionNO - 1]);
+                        q = (Question)TestQuestions.Questions[QuestionNO - 1];
                         SaveUserAnswers();
                         // A single right answer makes the boxes act like radio buttons: the chosen
                         // one is locked so it cannot be cleared, and the others are unchecked and
@@ -568,7 +568,7 @@ namespace TPO.UI
                 case TPO.Utility.TestingSection.LISTENING:
                     if (box.Checked)
                     {
-                        q = ((Question)TestQuestions.Questions[QuestionNO - 1]);
+                        q = (Question)TestQuestions.Questions[QuestionNO - 1];
                         for (int i = 0; i < 9; i++)
                         {
                             OnlyOneCheck(LCkbTable[i], box);

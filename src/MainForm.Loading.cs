@@ -41,7 +41,7 @@ namespace TPO.UI
             pb_currentpos1.Value = pos;
 
             // judge time if time out 
-            DateTime leftTime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+            DateTime leftTime = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
             // The label always holds "mm:ss" text, and any time below one second ("00:00") counts
             // as time over.
             if (leftTime < DateTime.ParseExact("00:01", "mm:ss", null))
@@ -205,12 +205,12 @@ namespace TPO.UI
                 if (rb_TestMode.Checked && (MP3Player.CurrentPosition + 1) == MP3Player.Duration)
                 {
                     btn_preQuestion.Enabled = false;
-                    btn_preQuestion.BackgroundImage = Image.FromFile("Tests/Direction/ok.jpg"); ;
+                    btn_preQuestion.BackgroundImage = Image.FromFile("Tests/Direction/ok.jpg");
                 }
 
                 // Buttons open and the clock counts down only once the passage audio has finished
                 // playing.
-                if ((MP3Player.CurrentPosition) >= (MP3Player.Duration))
+                if (MP3Player.CurrentPosition >= MP3Player.Duration)
                 {
                     //if the content playback over, you could click the buttons
                     if (!HasClickedNext)
@@ -231,7 +231,7 @@ namespace TPO.UI
                         // question is showing (QuestionNO > 0). For example "02:30" becomes
                         // "02:29".
                         DateTime oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
-                        DateTime current = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                        DateTime current = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                         TimeSpan remaining = current - oneSecond;
                         lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                     }
@@ -240,8 +240,7 @@ namespace TPO.UI
                     {
                         // QuestionNO is 1-based, while TestQuestions.Questions is 0-based.
                         Question question = (Question)TestQuestions.Questions[QuestionNO - 1];
-                        QuestionType questionType = question.QuestionType;
-                        switch (questionType)
+                        switch (question.QuestionType)
                         {
                             case QuestionType.TABEL:
                                 if (ckb_ShowAnswer.Checked)
@@ -313,7 +312,7 @@ namespace TPO.UI
                 if (CurrentReadingStep >= 1)
                 {
                     DateTime oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
-                    DateTime current = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                    DateTime current = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                     TimeSpan remaining = current - oneSecond;
                     lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                 }
@@ -504,9 +503,6 @@ namespace TPO.UI
                             rfile = new XMLFileReader("Tests/" + TPONO + "/Listening/questions.xml");
                             PartCount = int.Parse(rfile.GetAttr("//parts/@partCount"));
 
-                            // currPictureName is read here but not used anywhere in this method.
-                            string currPictureName = rfile.GetAttr("//passage[@NO=" + 2 + "]/pictures/picture/@pictureName");
-
                             // The part's time limit comes as "mm:ss" text and is parsed with the
                             // same format the countdown uses.
                             lbl_timeremain.Text = rfile.GetAttr("//part[@NO=" + PartNO + "]/@timeLimitation");
@@ -635,7 +631,7 @@ namespace TPO.UI
             }
 
             // The question counter always shows "of 34", whatever QuestionCount holds.
-            lbl_questionNO.Text = "Question " + (QuestionNO) + " of 34";
+            lbl_questionNO.Text = "Question " + QuestionNO + " of 34";
             XMLFileReader rfile = new XMLFileReader("Tests/"+TPONO + "/Listening/questions.xml");
             
             string playMusicFile = rfile.GetAttr("//part[@NO=" + PartNO + "]/passage[@NO=" + PassageNO + "]/@Content");

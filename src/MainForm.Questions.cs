@@ -149,8 +149,7 @@ namespace TPO.UI
 				// caught and shown as one message, and the timer and buttons are then left as they
 				// were.
 				MP3Player=new TPO.Media.MP3MCI();
-				string FileName="";
-				FileName="Tests/"+TPONO+"/Listening/"+CurrentQuestion.MP3Path;
+				string FileName="Tests/"+TPONO+"/Listening/"+CurrentQuestion.MP3Path;
 				MP3Player.FileName=FileName;
 				PlayFileName.Text=FileName;
 
@@ -468,7 +467,7 @@ namespace TPO.UI
 				for(int i=0; i<TestQuestions.QuestionCount; i++)
 				{
 					TPO.Common.Question quest=(TPO.Common.Question)TestQuestions.Questions[i];
-					sw.Write("{0}{1}{2}{3}{4}\r\n", quest.ID.ToString().PadRight(15), quest.QuestionType.ToString().PadRight(15), quest.UserAnswersStr.ToString().PadRight(15), quest.RightAnswersStr.ToString().PadRight(15), quest.Score.ToString().PadRight(15));
+					sw.Write("{0}{1}{2}{3}{4}\r\n", quest.ID.ToString().PadRight(15), quest.QuestionType.ToString().PadRight(15), quest.UserAnswersStr.PadRight(15), quest.RightAnswersStr.PadRight(15), quest.Score.ToString().PadRight(15));
 				}
 			}
 			catch(Exception ee)

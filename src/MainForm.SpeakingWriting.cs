@@ -60,7 +60,7 @@ namespace TPO.UI
                                     HasLoadMP3 = true;
                                     // SpeakingQuestions is indexed from zero, so question N reads
                                     // entry N - 1.
-                                    srtb_introduction.Rtf = SpeakingQuestions[QuestionNO - 1].ToString();
+                                    srtb_introduction.Rtf = SpeakingQuestions[QuestionNO - 1];
                                     srtb_introduction.Visible = true;
                                     srtb_timeindicator.Visible = false;
                                     srtb_timer.Visible = false;
@@ -188,14 +188,14 @@ namespace TPO.UI
                             // text. Each tick parses it as "mm:ss", takes one second off and
                             // writes it back, so "00:45" becomes "00:44". The "mm:ss" pattern only
                             // works while the value stays below 60 minutes.
-                            currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            currenttime = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             remaining = currenttime - oneSecond;
 
                             lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                             srtb_timeindicator.Text = "READING TIME";
                             srtb_timer.Text = "00:" + lbl_timeremain.Text;
 
-                            DateTime readingLeft = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            DateTime readingLeft = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             // The countdown ends on the tick that writes "00:00", so a 45-second
                             // start ends after 45 ticks.
                             if (readingLeft <= DateTime.ParseExact("00:00", "mm:ss", null))
@@ -354,11 +354,11 @@ namespace TPO.UI
                             }
                             //进行倒计时
                             oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
-                            currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            currenttime = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             remaining = currenttime - oneSecond;   
                             lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                             srtb_timer.Text = "00:" + lbl_timeremain.Text;
-                            DateTime preparationLeft = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            DateTime preparationLeft = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             if (preparationLeft <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 // When preparation ends, the same label is reloaded with the
@@ -421,13 +421,13 @@ namespace TPO.UI
                             }
                             //进行倒计时
                             oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
-                            currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            currenttime = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             remaining = currenttime - oneSecond;
                             lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
                             srtb_timeindicator.Visible = true;
                             srtb_timer.Visible = true;
                             srtb_timer.Text = "00:" + lbl_timeremain.Text;
-                            DateTime responseLeft = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            DateTime responseLeft = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             // Recording stops in the same tick that moves to step 10, so the
                             // answer covers exactly the response countdown.
                             if (responseLeft <= DateTime.ParseExact("00:00", "mm:ss", null))
@@ -555,10 +555,10 @@ namespace TPO.UI
                             }
                             //进行倒计时
                             oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
-                            currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            currenttime = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             remaining = currenttime - oneSecond;
                             lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
-                            DateTime readingLeft = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            DateTime readingLeft = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             if (readingLeft <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 CurrentWritingStep = 3;
@@ -674,10 +674,10 @@ namespace TPO.UI
                             }
                             //进行倒计时
                             oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
-                            currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            currenttime = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             remaining = currenttime - oneSecond;
                             lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
-                            DateTime essay1Left = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            DateTime essay1Left = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             // The first essay is saved to write1.txt on every tick, so the file
                             // always holds at most one second's worth of unsaved typing.
                             WriteWritingAnswers("write1.txt", wrtb_writing2.Text);
@@ -729,10 +729,10 @@ namespace TPO.UI
                             WriteWritingAnswers("write2.txt", wrtb_writing2.Text);
                             //进行倒计时
                             oneSecond = DateTime.ParseExact("00:01", "mm:ss", null);
-                            currenttime = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            currenttime = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             remaining = currenttime - oneSecond;
                             lbl_timeremain.Text = remaining.Minutes.ToString().PadLeft(2, '0') + ":" + remaining.Seconds.ToString().PadLeft(2, '0');
-                            DateTime essay2Left = DateTime.ParseExact(lbl_timeremain.Text.ToString(), "mm:ss", null);
+                            DateTime essay2Left = DateTime.ParseExact(lbl_timeremain.Text, "mm:ss", null);
                             if (essay2Left <= DateTime.ParseExact("00:00", "mm:ss", null))
                             {
                                 // The final text is saved before the modal box and the return to

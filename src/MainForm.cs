@@ -409,7 +409,7 @@ namespace TPO.UI
 
         /// <summary>
         /// Owning container for non-control components such as timers and image lists. The Dispose
-        /// override above relies on it being either null or fully populated.
+        /// override below relies on it being either null or fully populated.
         /// </summary>
         private IContainer components;
         /// <summary>
